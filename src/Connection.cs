@@ -14,8 +14,7 @@ namespace LandeBex
         }
 
         /// <summary>
-        /// The finalizer destroys the clientlib even if Dispose was never called. Dispose does not
-        /// suppress finalization, so shutdownClient can run a second time here.
+        /// The finalizer destroys the clientlib if Dispose was never called.
         /// </summary>
         ~Connection()
         {
@@ -114,6 +113,7 @@ namespace LandeBex
         public void Dispose()
         {
             this.shutdownClient();
+            GC.SuppressFinalize(this);
         }
         #endregion //Interface
 
@@ -198,12 +198,12 @@ namespace LandeBex
                 // stops at the first zero entry, and that zero is not added.
                 connectionHandler = (long)Marshal.ReadIntPtr((IntPtr)defaultPlaybackMode, offset);
                 offset += Marshal.SizeOf(typeof(IntPtr));
-                TS3client.ts3client_freeMemory((IntPtr)connectionHandler);
 
                 if (connectionHandler != 0)
                     result.Add(connectionHandler);
 
             } while (connectionHandler != 0);
+            TS3client.ts3client_freeMemory(defaultPlaybackMode);
 
             return result;
         }
