@@ -136,6 +136,8 @@ namespace LandeBex
             callback.onTalkStatusChangeEvent_delegate = LandeBex.callback.onTalkStatusChangeEvent;
             callback.onIgnoredWhisperEvent_delegate = LandeBex.callback.onIgnoredWhisperEvent;
             callback.onServerErrorEvent_delegate = LandeBex.callback.onServerErrorEvent;
+            // Keep the delegates alive while the library may call them
+            this._callback = callback;
             
             try
             {
@@ -246,6 +248,7 @@ namespace LandeBex
         #region Member
 
         private bool _isInitialized = false;
+        private client_callback_struct _callback;
 
         #endregion //Member
     }
