@@ -182,8 +182,8 @@ namespace LandeBex
 
         private List<long> getActiveConnectionHandlers()
         {
-            IntPtr defaultPlaybackMode = IntPtr.Zero;
-            uint error = TS3client.ts3client_getServerConnectionHandlerList(out defaultPlaybackMode);
+            IntPtr handlerListPtr = IntPtr.Zero;
+            uint error = TS3client.ts3client_getServerConnectionHandlerList(out handlerListPtr);
             if (error != (uint)Errors.ERROR_ok)
             {
                 Console.WriteLine("Failed to getServerConnectionHandlerList: {0}.", error);
@@ -198,14 +198,14 @@ namespace LandeBex
                 // The handler list is zero-terminated and each entry is pointer-sized, so the
                 // offset steps by IntPtr size, for example 0, 8, 16 on a 64-bit process. The loop
                 // stops at the first zero entry, and that zero is not added.
-                connectionHandler = (long)Marshal.ReadIntPtr((IntPtr)defaultPlaybackMode, offset);
+                connectionHandler = (long)Marshal.ReadIntPtr((IntPtr)handlerListPtr, offset);
                 offset += Marshal.SizeOf(typeof(IntPtr));
 
                 if (connectionHandler != 0)
                     result.Add(connectionHandler);
 
             } while (connectionHandler != 0);
-            TS3client.ts3client_freeMemory(defaultPlaybackMode);
+            TS3client.ts3client_freeMemory(handlerListPtr);
 
             return result;
         }
