@@ -198,7 +198,7 @@ namespace LandeBex
                 // The handler list is zero-terminated and each entry is pointer-sized, so the
                 // offset steps by IntPtr size, for example 0, 8, 16 on a 64-bit process. The loop
                 // stops at the first zero entry, and that zero is not added.
-                connectionHandler = (long)Marshal.ReadIntPtr((IntPtr)handlerListPtr, offset);
+                connectionHandler = (long)Marshal.ReadIntPtr(handlerListPtr, offset);
                 offset += Marshal.SizeOf(typeof(IntPtr));
 
                 if (connectionHandler != 0)
